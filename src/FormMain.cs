@@ -43,7 +43,7 @@ namespace or
 
 		private double o = 1;//MAIN FORM OPACITY VAL //1 = 100%  0 = 0%
 
-		public static string imgPath = Application.StartupPath + "\\ui\\default\\";
+		public static string imgPath = Application.StartupPath + "/ui/default/";
 
 		public static RegistryKey rgTsfs = null;
 		public static RegistryKey rgTsfsFF = null;
@@ -368,7 +368,7 @@ namespace or
             ioSysCore = new ioCoreLink(timerPrc.Interval);
 
 
-            iconProvider = new ioMenuIconProvider(Application.StartupPath + @"\ui\menu\");
+            iconProvider = new ioMenuIconProvider(Application.StartupPath + "/ui/menu/");
 
             ioMenuItems menuItems = new ioMenuItems(contextMenu1, iconProvider.trayIcons);
 

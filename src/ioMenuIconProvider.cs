@@ -30,22 +30,22 @@ namespace or {
 			imgClose = Image.FromFile ( iconPath + "ctxClose.PNG", true );
 			imgCloseOver= Image.FromFile ( iconPath + "ctxCloseOver.PNG", true ); 
 
-			// Tray paths add a leading backslash, so a trailing separator on iconPath gives a
+			// Tray paths add a leading slash, so a trailing separator on iconPath gives a
 			// doubled one here.
-			trayIcons[0] = Image.FromFile( iconPath + "\\tray\\ctxIco_last.PNG", true);
-			trayIcons[1] = Image.FromFile( iconPath + "\\tray\\ctxIco_options.PNG", true);
-			trayIcons[2] = Image.FromFile( iconPath + "\\tray\\ctxIco_gv.PNG", true);
-			trayIcons[3] = Image.FromFile( iconPath + "\\tray\\ctxIco_gh.PNG", true);
-			trayIcons[4] = Image.FromFile( iconPath + "\\tray\\ctxIco_exit.PNG", true);
-			trayIcons[5] = Image.FromFile( iconPath + "\\tray\\update.PNG", true);
-			trayIcons[6] = Image.FromFile( iconPath + "\\tray\\palette.PNG", true);
-			trayIcons[7] = Image.FromFile( iconPath + "\\tray\\help.PNG", true);
-			trayIcons[8] = Image.FromFile( iconPath + "\\tray\\about.PNG", true);
-			trayIcons[9] = Image.FromFile( iconPath + "\\tray\\forum.PNG", true);
-			trayIcons[10] = Image.FromFile( iconPath + "\\tray\\web.PNG", true);
-			trayIcons[11] = Image.FromFile( iconPath + "\\tray\\serial.PNG", true);
-			trayIcons[12] = Image.FromFile( iconPath + "\\tray\\buy.PNG", true);
-			trayIcons[13] = Image.FromFile( iconPath + "\\tray\\statistic.PNG", true);
+			trayIcons[0] = Image.FromFile( iconPath + "/tray/ctxIco_last.PNG", true);
+			trayIcons[1] = Image.FromFile( iconPath + "/tray/ctxIco_options.PNG", true);
+			trayIcons[2] = Image.FromFile( iconPath + "/tray/ctxIco_gv.PNG", true);
+			trayIcons[3] = Image.FromFile( iconPath + "/tray/ctxIco_gh.PNG", true);
+			trayIcons[4] = Image.FromFile( iconPath + "/tray/ctxIco_exit.PNG", true);
+			trayIcons[5] = Image.FromFile( iconPath + "/tray/update.PNG", true);
+			trayIcons[6] = Image.FromFile( iconPath + "/tray/palette.PNG", true);
+			trayIcons[7] = Image.FromFile( iconPath + "/tray/help.PNG", true);
+			trayIcons[8] = Image.FromFile( iconPath + "/tray/about.PNG", true);
+			trayIcons[9] = Image.FromFile( iconPath + "/tray/forum.PNG", true);
+			trayIcons[10] = Image.FromFile( iconPath + "/tray/web.PNG", true);
+			trayIcons[11] = Image.FromFile( iconPath + "/tray/serial.PNG", true);
+			trayIcons[12] = Image.FromFile( iconPath + "/tray/buy.PNG", true);
+			trayIcons[13] = Image.FromFile( iconPath + "/tray/statistic.PNG", true);
 
 
         }

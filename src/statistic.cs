@@ -854,13 +854,14 @@ namespace or
                     string[] hArr = line.Split('d');
                     string[] uArr = hArr.GetValue(1).ToString().Split('u');
 
-                    tsData.Add(Convert.ToInt64(hArr.GetValue(0)));
+                    long vhTs = Convert.ToInt64(hArr.GetValue(0));
                     int vhDl = Convert.ToInt32(uArr.GetValue(0));
                     // Negative values are stored as 0 so they never lower a bucket sum.
                     if (vhDl < 0) vhDl = 0;
-                    dlData.Add(vhDl);
                     int vhUp = Convert.ToInt32(uArr.GetValue(1));
                     if (vhUp < 0) vhUp = 0;
+                    tsData.Add(vhTs);
+                    dlData.Add(vhDl);
                     upData.Add(vhUp);
                 }
                 catch { };
@@ -949,7 +950,7 @@ namespace or
                 for (int h = 0; h < 24; h++)
                 {
                     DateTime h1 = new DateTime(cd.Year, cd.Month, cd.Day, h, 0, 0);
-                    DateTime h2 = new DateTime(cd.Year, cd.Month, cd.Day, h, 59, 0); ;
+                    DateTime h2 = new DateTime(cd.Year, cd.Month, cd.Day, h, 59, 59); ;
                     int curSumDl = 0;
                     int curSumUp = 0;
                     for (int c = 0; c < tsData.Count; c++)
