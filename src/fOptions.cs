@@ -30,6 +30,10 @@ namespace or
 
 		private static Color color = Color.FromArgb(48,64,96);
 
+		// Set once the constructor has applied the saved settings: until then the handlers it
+		// sets off have nothing new to save.
+		private bool loaded = false;
+
 		public fOptions()
 		{
 			InitializeComponent();
@@ -69,6 +73,8 @@ namespace or
 
 				cbAdapter.SelectedIndex = index;
 			}
+
+			loaded = true;
 		}
 
 		public void changeTab(int tab)
@@ -145,6 +151,9 @@ namespace or
 
 		private void save(string name, object value)
 		{
+			if(!loaded)
+				return;
+
 			FormMain.rgTsfs.SetValue(name,value);
 			FormMain.rgTsfs.Flush();
 		}
