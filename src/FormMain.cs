@@ -514,6 +514,7 @@ namespace or
 				{
 					components.Dispose();
 				}
+				notifyIcon1.Dispose();
 			}
 			base.Dispose( disposing );
 		}
@@ -945,13 +946,12 @@ namespace or
 
 
 			options = new fOptions();
-			stat = new statistic();
 
-			
-			
 			// Builds imgPanel before the timers start, since draw reads its height even while the
 			// panel is folded.
 			drawPanel();
+
+			stat = new statistic();
 
 
 			

@@ -247,6 +247,7 @@ namespace or
                 gp.AddArc(width - ellipseSize - 1, 0, ellipseSize, ellipseSize, 270, 90);
                 gp.AddArc(width - ellipseSize - 1, height - ellipseSize - 1, ellipseSize, ellipseSize, 0, 90);
                 gp.AddArc(0, height - ellipseSize - 1, ellipseSize, ellipseSize, 90, 90);
+                gp.CloseFigure();
 
                 this.Region = new System.Drawing.Region(gp);
             }
