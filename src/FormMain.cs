@@ -1530,7 +1530,9 @@ namespace or
 						// The frame is rescaled to the animated width and the target height before
 						// it is pushed. This is what makes the window shrink toward the tray or
 						// grow back out of it.
-						imgForm = (Bitmap)new Bitmap(imgForm,new Size((int)minAniSize.Width,(int)minAniSizeDest.Height));
+						Image imgFull = imgForm;
+						imgForm = (Bitmap)new Bitmap(imgFull,new Size((int)minAniSize.Width,(int)minAniSizeDest.Height));
+						imgFull.Dispose();
 					}
 
 				
@@ -1825,6 +1827,7 @@ namespace or
 
 				// Keeps a copy of this frame so the next frame scrolls from it. The buffer itself
 				// is disposed at the start of the next call.
+				imgAreaRaw.Dispose();
 				imgAreaRaw = new Bitmap(imgAreaBuffer);
 
 

@@ -300,6 +300,7 @@ namespace or
 			{
 				e.Graphics.DrawImage(icon,e.Bounds.Left+4,e.Bounds.Top+2,14,14);
 			}
+			b.Dispose();
 			
 		}
 		

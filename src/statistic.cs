@@ -932,7 +932,7 @@ namespace or
         public void getStatData()
         {
             // Each mode splits the selected date cd into buckets and sums every sample whose ticks
-            // lie strictly between the bucket bounds. The cost is buckets × samples.
+            // lie from a bucket's start up to the next one's. The cost is buckets × samples.
             if (sID == 1) //DAY
             {
 
@@ -951,7 +951,7 @@ namespace or
                 for (int h = 0; h < 24; h++)
                 {
                     DateTime h1 = new DateTime(cd.Year, cd.Month, cd.Day, h, 0, 0);
-                    DateTime h2 = new DateTime(cd.Year, cd.Month, cd.Day, h, 59, 59); ;
+                    DateTime h2 = h1.AddHours(1); ;
                     int curSumDl = 0;
                     int curSumUp = 0;
                     for (int c = 0; c < tsData.Count; c++)
@@ -959,7 +959,7 @@ namespace or
                         try
                         {
                             DateTime cur = new DateTime(Convert.ToInt64(tsData[c]));
-                            if (cur.Ticks > h1.Ticks && cur.Ticks < h2.Ticks)
+                            if (cur.Ticks >= h1.Ticks && cur.Ticks < h2.Ticks)
                             {
                                 curSumDl = curSumDl + (int)dlData[c];
                                 curSumUp = curSumUp + (int)upData[c];
@@ -993,7 +993,7 @@ namespace or
                 for (int d = 1; d <= DateTime.DaysInMonth(cd.Year, cd.Month); d++)
                 {
                     DateTime h1 = new DateTime(cd.Year, cd.Month, d);
-                    DateTime h2 = new DateTime(cd.Year, cd.Month, d, 23, 59, 59);
+                    DateTime h2 = h1.AddDays(1);
                     int curSumDl = 0;
                     int curSumUp = 0;
                     for (int c = 0; c < tsData.Count; c++)
@@ -1001,7 +1001,7 @@ namespace or
                         try
                         {
                             DateTime cur = new DateTime(Convert.ToInt64(tsData[c]));
-                            if (cur.Ticks > h1.Ticks && cur.Ticks < h2.Ticks)
+                            if (cur.Ticks >= h1.Ticks && cur.Ticks < h2.Ticks)
                             {
                                 curSumDl = curSumDl + (int)dlData[c];
                                 curSumUp = curSumUp + (int)upData[c];
@@ -1028,7 +1028,7 @@ namespace or
                 {
                     Console.WriteLine(d);
                     DateTime h1 = new DateTime(cd.Year, d + 1, 1);
-                    DateTime h2 = new DateTime(cd.Year, d + 1, DateTime.DaysInMonth(cd.Year, d + 1), 23, 59, 59);
+                    DateTime h2 = h1.AddMonths(1);
                     int curSumDl = 0;
                     int curSumUp = 0;
                     for (int c = 0; c < tsData.Count; c++)
@@ -1036,7 +1036,7 @@ namespace or
                         try
                         {
                             DateTime cur = new DateTime(Convert.ToInt64(tsData[c]));
-                            if (cur.Ticks > h1.Ticks && cur.Ticks < h2.Ticks)
+                            if (cur.Ticks >= h1.Ticks && cur.Ticks < h2.Ticks)
                             {
                                 curSumDl = curSumDl + (int)dlData[c];
                                 curSumUp = curSumUp + (int)upData[c];
@@ -1104,6 +1104,7 @@ namespace or
                     g.DrawRectangle(p, xOff + j * xWidth - xWidth / 2 + 4, yOff - (int)statUpData[j] * ylimit, xWidth - 4, (int)statUpData[j] * ylimit);
                     g.FillRectangle(brushADn, xOff + j * xWidth - xWidth / 2 + 4, yOff - (int)statUpData[j] * ylimit, xWidth - 4, (int)statUpData[j] * ylimit);
 
+                    p.Dispose();
                     p = new Pen(brushAUpCap, 0.1f);
                     g.DrawRectangle(p, xOff + j * xWidth - xWidth / 2, yOff - (int)statDlData[j] * ylimit, xWidth - 4, (int)statDlData[j] * ylimit);
                     g.FillRectangle(brushAUp, xOff + j * xWidth - xWidth / 2, yOff - (int)statDlData[j] * ylimit, xWidth - 4, (int)statDlData[j] * ylimit);

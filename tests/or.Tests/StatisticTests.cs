@@ -27,7 +27,11 @@ public class StatisticTests : IDisposable
 			"not a sample",
 			new DateTime(2025,3,10,12,0,1).Ticks + "dXu5",
 			new DateTime(2025,3,20,12,0,0).Ticks + "d4000u400",
-			new DateTime(2025,4,2,8,0,0).Ticks + "d8000u800" });
+			new DateTime(2025,4,2,8,0,0).Ticks + "d8000u800",
+			// The last second of an hour, a day and a month, and the first tick of a day.
+			new DateTime(2025,3,10,10,59,59,500).Ticks + "d16000u1600",
+			new DateTime(2025,3,31,23,59,59,500).Ticks + "d32000u3200",
+			new DateTime(2025,3,10,0,0,0).Ticks + "d64000u6400" });
 		FormMain f = App.start();
 		f.showStatistic();
 		statistic stat = f.stat;
@@ -37,23 +41,23 @@ public class StatisticTests : IDisposable
 		App.find<MonthCalendar>(stat,"cal").SetDate(new DateTime(2025,3,10));
 		App.find<Button>(stat,"but_hideCal").PerformClick();
 
-		Assert.Equal(mb(3000),App.find<Label>(stat,"lDlSum").Text);
-		Assert.Equal(mb(300),App.find<Label>(stat,"lUpSum").Text);
-		Assert.Equal(mb(3000 / 24),App.find<Label>(stat,"lDlAvg").Text);
+		Assert.Equal(mb(83000),App.find<Label>(stat,"lDlSum").Text);
+		Assert.Equal(mb(8300),App.find<Label>(stat,"lUpSum").Text);
+		Assert.Equal(mb(83000 / 24),App.find<Label>(stat,"lDlAvg").Text);
 
 		App.find<RadioButton>(stat,"rbMonth").Checked = true;
-		Assert.Equal(mb(7000),App.find<Label>(stat,"lDlSum").Text);
-		Assert.Equal(mb(7700),App.find<Label>(stat,"lTSum").Text);
+		Assert.Equal(mb(119000),App.find<Label>(stat,"lDlSum").Text);
+		Assert.Equal(mb(130900),App.find<Label>(stat,"lTSum").Text);
 
 		App.find<RadioButton>(stat,"rbYear").Checked = true;
-		Assert.Equal(mb(15000),App.find<Label>(stat,"lDlSum").Text);
+		Assert.Equal(mb(127000),App.find<Label>(stat,"lDlSum").Text);
 		Assert.Equal("Year Statistic of: 2025",App.find<RadioButton>(stat,"rbYear").Text);
 
 		// Cancel leaves the chart where it is.
 		App.find<Button>(stat,"butDatePick").PerformClick();
 		App.find<MonthCalendar>(stat,"cal").SetDate(new DateTime(2024,1,1));
 		App.find<Button>(stat,"but_cancelCal").PerformClick();
-		Assert.Equal(mb(15000),App.find<Label>(stat,"lDlSum").Text);
+		Assert.Equal(mb(127000),App.find<Label>(stat,"lDlSum").Text);
 	}
 
 	[Fact]
