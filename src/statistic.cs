@@ -55,7 +55,7 @@ namespace or
         private const uint csDAY = 1;
         private const uint csMONTH = 2;
         private const uint csYEAR = 3;
-        private uint sID = 1;
+        private uint sID = csDAY;
         private int yOff = 245;
         private int xOff = 20;
         private int xWidth = 16;
@@ -933,7 +933,7 @@ namespace or
         {
             // Each mode splits the selected date cd into buckets and sums every sample whose ticks
             // lie from a bucket's start up to the next one's. The cost is buckets × samples.
-            if (sID == 1) //DAY
+            if (sID == csDAY)
             {
 
 
@@ -979,7 +979,7 @@ namespace or
 
             }
 
-            if (sID == 2) //MONTH
+            if (sID == csMONTH)
             {
                 statDlData.Clear();
                 statUpData.Clear();
@@ -1015,7 +1015,7 @@ namespace or
                 }
             }
 
-            if (sID == 3) //YEAR
+            if (sID == csYEAR)
             {
                 statDlData.Clear();
                 statUpData.Clear();
@@ -1117,7 +1117,7 @@ namespace or
 
                     drawTextOut(g, statTsData[j].ToString(), verdana6, brushWh, new Point(xOff + j * xWidth - xWidth / 2, yOff + 2 + mod));
 
-                    if (sID == 1)
+                    if (sID == csDAY)
                     {
                         string ampm = "AM";
 
@@ -1268,19 +1268,19 @@ namespace or
 
 		private void rbYear_CheckedChanged(object sender, EventArgs e)
 		{
-			sID = 3;
+			sID = csYEAR;
             drawStat();
 		}
 
 		private void rbMonth_CheckedChanged(object sender, EventArgs e)
 		{
-			sID = 2;
+			sID = csMONTH;
             drawStat();
 		}
 
 		private void rbDay_CheckedChanged(object sender, EventArgs e)
 		{
-			sID = 1;
+			sID = csDAY;
             drawStat();
 		}
 
