@@ -1089,14 +1089,14 @@ namespace or
             if (statTsData.Count > 0)
             {
                 
-                int avgIDl = 0;
-                int avgIUp = 0;
+                int sumDl = 0;
+                int sumUp = 0;
                 int mod = 8;
 
                 for (int j = 0; j < statTsData.Count; j++)
                 {
-                    avgIDl = avgIDl + (int)statDlData[j];
-                    avgIUp = avgIUp + (int)statUpData[j];
+                    sumDl = sumDl + (int)statDlData[j];
+                    sumUp = sumUp + (int)statUpData[j];
 
                     Pen p = new Pen(brushADnCap, 0.1f);
                     // The upload bar sits 4 px to the right of the download bar. Both are xWidth −
@@ -1135,9 +1135,9 @@ namespace or
 
                 // Integer division per bucket. Count is at least 1 inside this block, and the
                 // average is over all buckets, including empty ones.
-                int avgDl = avgIDl / statTsData.Count;
-                int avgUp = avgIUp / statTsData.Count;
-                int avg = (avgIDl + avgIUp) / statTsData.Count;
+                int avgDl = sumDl / statTsData.Count;
+                int avgUp = sumUp / statTsData.Count;
+                int avg = (sumDl + sumUp) / statTsData.Count;
 
 
                 g.DrawLine(penDlLine, 0, yOff - avgDl * ylimit, pbStat.Width, yOff - avgDl * ylimit);
@@ -1153,9 +1153,7 @@ namespace or
                 g.DrawLine(penWhGrid, 0, yOff - ylimit * 0.5f * maxNum, pbStat.Width, yOff - ylimit * 0.5f * maxNum);
                 g.DrawLine(penWhGrid, 0, yOff - ylimit * 0.25f * maxNum, pbStat.Width, yOff - ylimit * 0.25f * maxNum);
 
-                int sumId = avgIDl;
-                int sumUp = avgIUp;
-                int sum = sumId + sumUp;
+                int sum = sumDl + sumUp;
 
                 // Stored values are divided by 1000 to show MB, so one stored unit is shown as
                 // 1/1000 MB.
@@ -1165,7 +1163,7 @@ namespace or
                 l50.Text = String.Format("{0:0} MB", Math.Round((maxNum / 1000.0f) * 0.5f, 0));
                 l25.Text = String.Format("{0:0} MB", Math.Round((maxNum / 1000.0f) * 0.25f, 0));
 
-                lDlSum.Text = String.Format("{0:n} MB", sumId / 1000.0f);
+                lDlSum.Text = String.Format("{0:n} MB", sumDl / 1000.0f);
                 lUpSum.Text = String.Format("{0:n} MB", sumUp / 1000.0f);
                 lTSum.Text = String.Format("{0:n} MB", sum / 1000.0f);
 
