@@ -27,7 +27,7 @@ namespace or
         private Button but_cancelCal;
         private cControlHeader cControlHeader1;
         private cPageHeaderBot cPageHeaderBot1;
-        private Button button1;
+        private Button butClose;
         private Button butRefresh;
         private Button butDatePick;
         private PictureBox pbStat;
@@ -86,8 +86,8 @@ namespace or
 
         private Font verdana8 = new Font("Verdana", 8.0f, FontStyle.Bold);
         private Font verdana8b = new Font("Verdana", 8.0f, FontStyle.Bold);
-        private Font verdana6 = new Font("Arial", 7.0f, FontStyle.Bold);
-        private Font verdana4 = new Font("Arial", 4.8f, FontStyle.Regular);
+        private Font fontLegend = new Font("Arial", 7.0f, FontStyle.Bold);
+        private Font fontAmPm = new Font("Arial", 4.8f, FontStyle.Regular);
 
         private Label label1;
         private Label label2;
@@ -116,7 +116,7 @@ namespace or
         private System.Drawing.Point mouse_offset;
 
         public double o = 0;
-        public double O = 0.99990;
+        public double opacitySet = 0.99990;
 
         public statistic()
         {
@@ -158,7 +158,7 @@ namespace or
 
         protected override void SetVisibleCore(bool value)
         {
-            // Every show starts fully transparent, and timer1 then fades toward O.
+            // Every show starts fully transparent, and timer1 then fades toward opacitySet.
             this.Opacity = 0;
             base.SetVisibleCore(value);
         }
@@ -200,13 +200,13 @@ namespace or
         {
             double hSpeed = FormMain.fadeSpeed;
 
-            // Moves Opacity one fadeSpeed step toward O each 30 ms tick. When it is within one
-            // step, it snaps to O instead of overshooting.
-            if (O < Opacity)
+            // Moves Opacity one fadeSpeed step toward opacitySet each 30 ms tick. When it is within
+            // one step, it snaps to opacitySet instead of overshooting.
+            if (opacitySet < Opacity)
             {
-                if (O > (Opacity - hSpeed))
+                if (opacitySet > (Opacity - hSpeed))
                 {
-                    Opacity = O;
+                    Opacity = opacitySet;
                 }
                 else
                 {
@@ -214,11 +214,11 @@ namespace or
                 }
             }
 
-            if (O > Opacity)
+            if (opacitySet > Opacity)
             {
-                if (O < (Opacity + hSpeed))
+                if (opacitySet < (Opacity + hSpeed))
                 {
-                    Opacity = O;
+                    Opacity = opacitySet;
                 }
                 else
                 {
@@ -229,7 +229,7 @@ namespace or
 
         private void cControlHeader1_ioChangeOpacity(cControlHeader.ioChEventArgs e)
         {
-            O = e.opacity;
+            opacitySet = e.opacity;
         }
 
         protected override void OnResize(EventArgs e) // for rounded corners
@@ -322,7 +322,7 @@ namespace or
             this.pictureBox1 = new System.Windows.Forms.PictureBox();
             this.butDatePick = new System.Windows.Forms.Button();
             this.butRefresh = new System.Windows.Forms.Button();
-            this.button1 = new System.Windows.Forms.Button();
+            this.butClose = new System.Windows.Forms.Button();
             this.but_cancelCal = new System.Windows.Forms.Button();
             this.but_hideCal = new System.Windows.Forms.Button();
             this.pbStat = new System.Windows.Forms.PictureBox();
@@ -623,22 +623,22 @@ namespace or
             this.butRefresh.UseVisualStyleBackColor = true;
             this.butRefresh.Click += new System.EventHandler(this.but_refresh_Click);
             // 
-            // button1
+            // butClose
             // 
-            this.button1.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.button1.FlatAppearance.BorderSize = 0;
-            this.button1.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.button1.ForeColor = System.Drawing.Color.SteelBlue;
-            this.button1.Image = global::or.Properties.Resources.delete2;
-            this.button1.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
-            this.button1.Location = new System.Drawing.Point(417, 431);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(69, 26);
-            this.button1.TabIndex = 26;
-            this.button1.Text = "Close";
-            this.button1.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Click += new System.EventHandler(this.button1_Click);
+            this.butClose.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+            this.butClose.FlatAppearance.BorderSize = 0;
+            this.butClose.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.butClose.ForeColor = System.Drawing.Color.SteelBlue;
+            this.butClose.Image = global::or.Properties.Resources.delete2;
+            this.butClose.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
+            this.butClose.Location = new System.Drawing.Point(417, 431);
+            this.butClose.Name = "butClose";
+            this.butClose.Size = new System.Drawing.Size(69, 26);
+            this.butClose.TabIndex = 26;
+            this.butClose.Text = "Close";
+            this.butClose.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.butClose.UseVisualStyleBackColor = true;
+            this.butClose.Click += new System.EventHandler(this.butClose_Click);
             // 
             // but_cancelCal
             // 
@@ -708,7 +708,7 @@ namespace or
             this.Controls.Add(this.label1);
             this.Controls.Add(this.butDatePick);
             this.Controls.Add(this.butRefresh);
-            this.Controls.Add(this.button1);
+            this.Controls.Add(this.butClose);
             this.Controls.Add(this.cPageHeaderBot1);
             this.Controls.Add(this.cControlHeader1);
             this.Controls.Add(this.but_cancelCal);
@@ -725,15 +725,15 @@ namespace or
             this.Name = "statistic";
             this.SizeGripStyle = System.Windows.Forms.SizeGripStyle.Hide;
             this.Text = "statistic";
-            this.Deactivate += new System.EventHandler(this.options_Deactivate);
+            this.Deactivate += new System.EventHandler(this.statistic_Deactivate);
             this.Paint += new System.Windows.Forms.PaintEventHandler(this.statistic_Paint);
-            this.Enter += new System.EventHandler(this.options_Activated);
-            this.Activated += new System.EventHandler(this.options_Activated);
-            this.MouseUp += new System.Windows.Forms.MouseEventHandler(this.options_MouseUp);
-            this.MouseMove += new System.Windows.Forms.MouseEventHandler(this.options_MouseMove);
-            this.Leave += new System.EventHandler(this.options_Deactivate);
-            this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.options_MouseDown);
-            this.Load += new System.EventHandler(this.options_Load);
+            this.Enter += new System.EventHandler(this.statistic_Activated);
+            this.Activated += new System.EventHandler(this.statistic_Activated);
+            this.MouseUp += new System.Windows.Forms.MouseEventHandler(this.statistic_MouseUp);
+            this.MouseMove += new System.Windows.Forms.MouseEventHandler(this.statistic_MouseMove);
+            this.Leave += new System.EventHandler(this.statistic_Deactivate);
+            this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.statistic_MouseDown);
+            this.Load += new System.EventHandler(this.statistic_Load);
             this.panel1.ResumeLayout(false);
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.pbStat)).EndInit();
@@ -1115,7 +1115,7 @@ namespace or
                     // 0 and 9 px down. This staggers neighbouring labels over two rows.
                     if (mod > 0) { mod = 0; } else { mod = 9; }
 
-                    drawTextOut(g, statTsData[j].ToString(), verdana6, brushWh, new Point(xOff + j * xWidth - xWidth / 2, yOff + 2 + mod));
+                    drawTextOut(g, statTsData[j].ToString(), fontLegend, brushWh, new Point(xOff + j * xWidth - xWidth / 2, yOff + 2 + mod));
 
                     if (sID == csDAY)
                     {
@@ -1128,7 +1128,7 @@ namespace or
 
                         if (statTsData[j].ToString().Length < 2)
                         {
-                            drawTextOut(g, ampm, verdana4, brushWh, new Point(xOff + j * xWidth - 1, yOff + 3 + mod));
+                            drawTextOut(g, ampm, fontAmPm, brushWh, new Point(xOff + j * xWidth - 1, yOff + 3 + mod));
                         }
                     }
                 }
@@ -1199,7 +1199,7 @@ namespace or
             e.DrawString(val, font, brush, point);
         }
 
-		private void options_Load(object sender, System.EventArgs e)
+		private void statistic_Load(object sender, System.EventArgs e)
 		{
 
 		}
@@ -1217,7 +1217,7 @@ namespace or
 
 		#region mouse_control
 
-		private void options_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
+		private void statistic_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
 			Control c = (Control)sender;
 			// For a child control, its location is added so the grabbed point stays under the
@@ -1228,11 +1228,11 @@ namespace or
 				mouse_offset = new Point(-e.X, -e.Y);
 		}
 
-		private void options_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
+		private void statistic_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
 		}
 
-		private void options_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
+		private void statistic_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
 			if (e.Button == MouseButtons.Left)
 			{
@@ -1244,14 +1244,14 @@ namespace or
 		#endregion
 
 
-		private void options_Activated(object sender, System.EventArgs e)
+		private void statistic_Activated(object sender, System.EventArgs e)
 		{
 			// Activation records a sample as well, on top of the 60-second timer.
 			update();
 			o = 1.0f;
 		}
 
-		private void options_Deactivate(object sender, System.EventArgs e)
+		private void statistic_Deactivate(object sender, System.EventArgs e)
 		{
 			o = 0.6f;
 
@@ -1315,7 +1315,7 @@ namespace or
 			update();
 		}
 
-		private void button1_Click(object sender, EventArgs e)
+		private void butClose_Click(object sender, EventArgs e)
 		{
 
 

@@ -92,7 +92,7 @@ public class StatisticTests : IDisposable
 		f.showStatistic();
 		App.pump(100);
 
-		App.find<Button>(f.stat,"button1").PerformClick();
+		App.find<Button>(f.stat,"butClose").PerformClick();
 
 		Assert.False(f.stat.Visible);
 		Assert.Single(Application.OpenForms.OfType<fCloseAni>());
