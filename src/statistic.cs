@@ -50,7 +50,7 @@ namespace or
         private static ArrayList statUpData = new ArrayList();
         private static ArrayList statTsData = new ArrayList();
 
-        public static DateTime cd = new DateTime(DateTime.Now.Ticks);
+        public static DateTime cd = DateTime.Now;
 
         private const uint csDAY = 1;
         private const uint csMONTH = 2;
@@ -139,7 +139,7 @@ namespace or
             {
                 drawStat();
             }
-            catch { };
+            catch { }
         }
 
         protected override void Dispose(bool disposing)
@@ -191,7 +191,7 @@ namespace or
             e.Graphics.DrawLine(p, 0, 0, 0, this.Height - 1);
             e.Graphics.DrawLine(pw, this.Width - 1, 0, this.Width - 1, this.Height - 1);
             p.Dispose();
-            pw.Dispose(); ;
+            pw.Dispose();
             w.Dispose();
             b.Dispose();
         }
@@ -853,19 +853,19 @@ namespace or
                 try
                 {
                     string[] hArr = line.Split('d');
-                    string[] uArr = hArr.GetValue(1).ToString().Split('u');
+                    string[] uArr = hArr[1].Split('u');
 
-                    long vhTs = Convert.ToInt64(hArr.GetValue(0));
-                    int vhDl = Convert.ToInt32(uArr.GetValue(0));
+                    long vhTs = Convert.ToInt64(hArr[0]);
+                    int vhDl = Convert.ToInt32(uArr[0]);
                     // Negative values are stored as 0 so they never lower a bucket sum.
                     if (vhDl < 0) vhDl = 0;
-                    int vhUp = Convert.ToInt32(uArr.GetValue(1));
+                    int vhUp = Convert.ToInt32(uArr[1]);
                     if (vhUp < 0) vhUp = 0;
                     tsData.Add(vhTs);
                     dlData.Add(vhDl);
                     upData.Add(vhUp);
                 }
-                catch { };
+                catch { }
             }
             r.Close();
             System.Console.WriteLine("TS_COUNT: " + tsData.Count);
@@ -946,12 +946,12 @@ namespace or
                 xWidth = 16;
                 pWidth = 15.0f;
 
-                DateTime tt = new DateTime(DateTime.Now.Ticks);
+                DateTime tt = DateTime.Now;
 
                 for (int h = 0; h < 24; h++)
                 {
                     DateTime h1 = new DateTime(cd.Year, cd.Month, cd.Day, h, 0, 0);
-                    DateTime h2 = h1.AddHours(1); ;
+                    DateTime h2 = h1.AddHours(1);
                     int curSumDl = 0;
                     int curSumUp = 0;
                     for (int c = 0; c < tsData.Count; c++)
@@ -974,7 +974,7 @@ namespace or
                     statTsData.Add(legTime[h]);
                 }
 
-                DateTime tt2 = new DateTime(DateTime.Now.Ticks);
+                DateTime tt2 = DateTime.Now;
                 System.Console.WriteLine("time needed: " + (tt - tt2));
 
             }
@@ -1222,7 +1222,7 @@ namespace or
 			Control c = (Control)sender;
 			// For a child control, its location is added so the grabbed point stays under the
 			// cursor while the whole form moves.
-			if (c.Name.ToString() != this.Name.ToString())
+			if (c.Name != this.Name)
 				mouse_offset = new System.Drawing.Point(-e.X - c.Location.X, -e.Y - c.Location.Y);
 			else
 				mouse_offset = new Point(-e.X, -e.Y);
@@ -1295,9 +1295,8 @@ namespace or
 			but_hideCal.Visible = false;
 			but_cancelCal.Visible = false;
 
-            DateTime newStat = cal.SelectionStart;
             // Only the date part of cd is used to build the buckets.
-            cd = new DateTime(newStat.Ticks);
+            cd = cal.SelectionStart;
 			Console.WriteLine(cal.SelectionStart.Month);
 
 			drawStat();
