@@ -55,7 +55,7 @@ namespace or
 		private System.Windows.Forms.NotifyIcon notifyIcon1;
 		private System.Windows.Forms.MenuItem miChangeWindowState;
 		private System.Windows.Forms.ToolTip toolTip1;
-		private System.Windows.Forms.MenuItem menuItem3;
+		private System.Windows.Forms.MenuItem miMore;
 		private System.Windows.Forms.MenuItem miOptions;
 		private System.Windows.Forms.MenuItem miStatistic;
 		private System.Windows.Forms.MenuItem miBuy;
@@ -543,7 +543,7 @@ namespace or
 			this.menuItem5 = new System.Windows.Forms.MenuItem();
 			this.menuItem2 = new System.Windows.Forms.MenuItem();
 			this.menuItem12 = new System.Windows.Forms.MenuItem();
-			this.menuItem3 = new System.Windows.Forms.MenuItem();
+			this.miMore = new System.Windows.Forms.MenuItem();
 			this.miChangeWindowState = new System.Windows.Forms.MenuItem();
 			this.menuItem6 = new System.Windows.Forms.MenuItem();
 			this.menuItem16 = new System.Windows.Forms.MenuItem();
@@ -575,7 +575,7 @@ namespace or
 			// timer2
 			// 
 			this.timer2.Interval = 250;
-			this.timer2.Tick += new System.EventHandler(this.timer2_Elapsed);
+			this.timer2.Tick += new System.EventHandler(this.timer2_Tick);
 			// 
 			// contextMenu1
 			// 
@@ -590,7 +590,7 @@ namespace or
 																						 this.menuItem5,
 																						 this.menuItem2,
 																						 this.menuItem12,
-																						 this.menuItem3,
+																						 this.miMore,
 																						 this.miChangeWindowState,
 																						 this.menuItem6,
 																						 this.menuItem16,
@@ -696,17 +696,17 @@ namespace or
 			this.menuItem12.Index = 9;
 			this.menuItem12.Text = "<View";
 			// 
-			// menuItem3
+			// miMore
 			// 
-			this.menuItem3.Index = 10;
-			this.menuItem3.Text = ">More";
-			this.menuItem3.Click += new System.EventHandler(this.menuItem3_Click);
+			this.miMore.Index = 10;
+			this.miMore.Text = ">More";
+			this.miMore.Click += new System.EventHandler(this.miMore_Click);
 			// 
 			// miChangeWindowState
 			// 
 			this.miChangeWindowState.Index = 11;
 			this.miChangeWindowState.Text = ">Minimize (Send To Tray)";
-			this.miChangeWindowState.Click += new System.EventHandler(this.menuItem2_Click);
+			this.miChangeWindowState.Click += new System.EventHandler(this.miChangeWindowState_Click);
 			// 
 			// menuItem6
 			// 
@@ -798,7 +798,7 @@ namespace or
 			// 
 			this.miClose.Index = 27;
 			this.miClose.Text = "$04Close";
-			this.miClose.Click += new System.EventHandler(this.menuItem1_Click);
+			this.miClose.Click += new System.EventHandler(this.miClose_Click);
 			// 
 			// notifyIcon1
 			// 
@@ -1280,7 +1280,7 @@ namespace or
 		public static double valDnSumOld = 0;
 
 		
-		private void timer2_Elapsed(object sender, System.EventArgs e)
+		private void timer2_Tick(object sender, System.EventArgs e)
 		{
 			double b = 1;
 
@@ -2272,12 +2272,12 @@ namespace or
 			showStatistic();
 		}
 
-		private void menuItem1_Click(object sender, System.EventArgs e)
+		private void miClose_Click(object sender, System.EventArgs e)
 		{
 			Close();
 		}
 
-		private void menuItem2_Click(object sender, System.EventArgs e)
+		private void miChangeWindowState_Click(object sender, System.EventArgs e)
 		{
 			setWindowState();
 		}
@@ -2338,7 +2338,7 @@ namespace or
 			}
 		}
 
-		private void menuItem3_Click(object sender, System.EventArgs e)
+		private void miMore_Click(object sender, System.EventArgs e)
 		{
 			bMore = !bMore;
 		}

@@ -43,16 +43,16 @@ public class MainWindowTests : IDisposable
 		Assert.True(App.pumpUntil(() => f.Height >= FormMain.imgFormBkgSmall.Height + FormMain.imgPanelBkg.Height - 1,3000));
 
 		FormMain.valDnSum += 40000;
-		App.raise(f,"timer2_Elapsed");
+		App.raise(f,"timer2_Tick");
 		Assert.True((double)App.get(f,"valDnSumResetable") >= 40000);
 		Assert.True((double)App.get(f,"valDnAvg") >= 10000);
 
 		clickPanel(f,"rResetButSum");
-		App.raise(f,"timer2_Elapsed");
+		App.raise(f,"timer2_Tick");
 		Assert.InRange((double)App.get(f,"valDnSumResetable"),0,100);
 
 		clickPanel(f,"rResetButAvg");
-		App.raise(f,"timer2_Elapsed");
+		App.raise(f,"timer2_Tick");
 		Assert.Equal((long)((Timer)App.get(f,"timer2")).Interval,(long)App.get(f,"avrMesureTime"));
 		Assert.InRange((double)App.get(f,"valDnAvg"),0,1000);
 	}
