@@ -172,9 +172,9 @@ namespace or
 		ArrayList ar1 = new ArrayList();
 		
 
-		SolidBrush brush = new SolidBrush(Color.FromArgb(255,185,254,0));
-		SolidBrush brush1 = new SolidBrush(Color.FromArgb(255,255,180,0));
-		SolidBrush brush2 = new SolidBrush(Color.FromArgb(255,200,238,255));
+		SolidBrush brushTextDn = new SolidBrush(Color.FromArgb(255,185,254,0));
+		SolidBrush brushTextUp = new SolidBrush(Color.FromArgb(255,255,180,0));
+		SolidBrush brushTextCpu = new SolidBrush(Color.FromArgb(255,200,238,255));
 		SolidBrush brushUp = new SolidBrush(Color.FromArgb(130,162,255,0));
 		SolidBrush brushDn = new SolidBrush(Color.FromArgb(130,253,169,50));
 		SolidBrush brushR = new SolidBrush(Color.FromArgb(200,255,50,50));
@@ -209,10 +209,10 @@ namespace or
 		Rectangle rResetButAvg = new Rectangle(179,50,34,34);
 
 		Image imgStatBut = Image.FromFile(Application.StartupPath+"/ui/default/stat_over.png");
-		Rectangle rStatButSum = new Rectangle(17,96,70,26);
+		Rectangle rStatBut = new Rectangle(17,96,70,26);
 
 		Image imgOptionsBut = Image.FromFile(Application.StartupPath+"/ui/default/options_over.png");
-		Rectangle rOptionsButAvg = new Rectangle(125,96,70,26);
+		Rectangle rOptionsBut = new Rectangle(125,96,70,26);
 
 		Image imgCpuOver = Image.FromFile(Application.StartupPath+"/ui/default/cpu_over.png");
 
@@ -220,7 +220,7 @@ namespace or
 
 
 
-		int timeScale1 = 1;
+		int timeScaleCols = 1;
 		int timeScale = 100;
 
 		Font fontA = new Font("Arial",8,FontStyle.Bold);
@@ -1006,7 +1006,7 @@ namespace or
 		/// Moves 1/12 of the gap per call and snaps within 0.5, so the value reaches the target
 		/// exactly instead of creeping forever. From 0 toward 60, the first step gives 5.
 		/// </summary>
-		public double smoothMove1(double curVal,double setVal)
+		public double smoothMove(double curVal,double setVal)
 		{
 			if(curVal < setVal+0.5 && curVal > setVal-0.5)
 			{
@@ -1215,7 +1215,7 @@ namespace or
 			}
 
 
-			iCurIdle = smoothMove1(iCurIdle,curIdle);
+			iCurIdle = smoothMove(iCurIdle,curIdle);
 
 
 			// Only one timer draws at a time. timerAni draws while bAni is set, and this tick
@@ -1568,13 +1568,13 @@ namespace or
 			int y = 5;
 			int x = 20;
 			
-			drawTextOut(gPanel,String.Format("Released: {0:n} Mb",valDnSumResetable/1000),font,brush,new Point(x,y));
-			drawTextOut(gPanel,String.Format("Writes:       {0:n} Mb",valUpSumResetable/1000),font,brush1,new Point(x,y+=12));
+			drawTextOut(gPanel,String.Format("Released: {0:n} Mb",valDnSumResetable/1000),font,brushTextDn,new Point(x,y));
+			drawTextOut(gPanel,String.Format("Writes:       {0:n} Mb",valUpSumResetable/1000),font,brushTextUp,new Point(x,y+=12));
 
-			drawTextOut(gPanel,String.Format("Ø Released: {0:n} Mb/sec",valDnAvg/1000),font,brush,new Point(x,y+=17));
-			drawTextOut(gPanel,String.Format("Ø Writes:       {0:n} Mb/sec",valUpAvg/1000),font,brush1,new Point(x,y+=12));
+			drawTextOut(gPanel,String.Format("Ø Released: {0:n} Mb/sec",valDnAvg/1000),font,brushTextDn,new Point(x,y+=17));
+			drawTextOut(gPanel,String.Format("Ø Writes:       {0:n} Mb/sec",valUpAvg/1000),font,brushTextUp,new Point(x,y+=12));
 
-			drawTextOut(gPanel,String.Format("CPU Usage:   {0:n}",sValCpu),font,brush2,new Point(x,y+=17));
+			drawTextOut(gPanel,String.Format("CPU Usage:   {0:n}",sValCpu),font,brushTextCpu,new Point(x,y+=17));
 
 			double cpuVal = 0;
 
@@ -1606,13 +1606,13 @@ namespace or
 			{
 				gPanel.DrawImage(imgResetBut,rResetButAvg.X,rResetButAvg.Y-20);
 			}
-			else if(rStatButSum.IntersectsWith(new Rectangle(Control.MousePosition.X-Location.X,Control.MousePosition.Y-Location.Y,1,1)))
+			else if(rStatBut.IntersectsWith(new Rectangle(Control.MousePosition.X-Location.X,Control.MousePosition.Y-Location.Y,1,1)))
 			{
-				gPanel.DrawImage(imgStatBut,rStatButSum.X,rStatButSum.Y-20);
+				gPanel.DrawImage(imgStatBut,rStatBut.X,rStatBut.Y-20);
 			}
-			else if(rOptionsButAvg.IntersectsWith(new Rectangle(Control.MousePosition.X-Location.X,Control.MousePosition.Y-Location.Y,1,1)))
+			else if(rOptionsBut.IntersectsWith(new Rectangle(Control.MousePosition.X-Location.X,Control.MousePosition.Y-Location.Y,1,1)))
 			{
-				gPanel.DrawImage(imgOptionsBut,rOptionsButAvg.X,rOptionsButAvg.Y-20);
+				gPanel.DrawImage(imgOptionsBut,rOptionsBut.X,rOptionsBut.Y-20);
 			}
 
 
@@ -1732,15 +1732,15 @@ namespace or
 
 
 
-			drawTextOut(g,sValDn,font,brush,new Point(0,-2));
+			drawTextOut(g,sValDn,font,brushTextDn,new Point(0,-2));
 
 			if(bCpuUpload)
 			{
-				drawTextOut(g,sValCpu,font,brush2,new Point(0,8));
+				drawTextOut(g,sValCpu,font,brushTextCpu,new Point(0,8));
 			}
 			else
 			{
-				drawTextOut(g,sValUp,font,brush1,new Point(0,8));
+				drawTextOut(g,sValUp,font,brushTextUp,new Point(0,8));
 			}
 
 
@@ -1849,10 +1849,10 @@ namespace or
 				gArea.CompositingQuality = CompositingQuality.HighQuality;
 				gArea.InterpolationMode = InterpolationMode.HighQualityBicubic;
 
-				// Only the newest timeScale1 * 2 px of history are stretched into the 135 px
-				// strip. timeScale 100 gives timeScale1 148, which shows 296 px; 135 gives 200,
-				// which shows all 400.
-				gArea.DrawImage(imgAreaBuffer,new Rectangle(0,0,135,20),400-timeScale1*2,0,timeScale1*2,20,GraphicsUnit.Pixel);
+				// Only the newest timeScaleCols * 2 px of history are stretched into the 135 px
+				// strip. timeScale 100 gives timeScaleCols 148, which shows 296 px; 135 gives
+				// 200, which shows all 400.
+				gArea.DrawImage(imgAreaBuffer,new Rectangle(0,0,135,20),400-timeScaleCols*2,0,timeScaleCols*2,20,GraphicsUnit.Pixel);
 
 
 
@@ -1953,16 +1953,16 @@ namespace or
 
 				// Maps the 2..135 drag position onto 2..200 source columns. For example, 2 maps to
 				// 2 and 135 maps to 200.
-				timeScale1 = (int)(((float)timeScale/135)*200);
+				timeScaleCols = (int)(((float)timeScale/135)*200);
 
-				if(timeScale1 > 200)
+				if(timeScaleCols > 200)
 				{
-					timeScale1 = 200;
+					timeScaleCols = 200;
 				}
 
-				if(timeScale1 < 2)
+				if(timeScaleCols < 2)
 				{
-					timeScale1 = 2;
+					timeScaleCols = 2;
 				}
 
 
@@ -2055,11 +2055,11 @@ namespace or
 					{
 						resetAvg();
 					}
-					else if(rOptionsButAvg.IntersectsWith(new Rectangle(Control.MousePosition.X-Location.X,Control.MousePosition.Y-Location.Y,1,1)))
+					else if(rOptionsBut.IntersectsWith(new Rectangle(Control.MousePosition.X-Location.X,Control.MousePosition.Y-Location.Y,1,1)))
 					{
 						showOptions();
 					}
-					else if(rStatButSum.IntersectsWith(new Rectangle(Control.MousePosition.X-Location.X,Control.MousePosition.Y-Location.Y,1,1)))
+					else if(rStatBut.IntersectsWith(new Rectangle(Control.MousePosition.X-Location.X,Control.MousePosition.Y-Location.Y,1,1)))
 					{
 						showStatistic();
 					}
