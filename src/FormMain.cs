@@ -141,8 +141,8 @@ namespace or
 		Image icoImg;
 
 
-		double curIdle = 0;
-		double curIdleOld = 0;
+		double curCpu = 0;
+		double curCpuOld = 0;
 		
 
 		Bitmap bmp;
@@ -161,7 +161,7 @@ namespace or
 		private double valDnAvgCaclBase = 0;
 
 
-		double iCurIdle = 0;
+		double iCurCpu = 0;
 
 
 		
@@ -1215,7 +1215,7 @@ namespace or
 			}
 
 
-			iCurIdle = smoothMove(iCurIdle,curIdle);
+			iCurCpu = smoothMove(iCurCpu,curCpu);
 
 
 			// Only one timer draws at a time. timerAni draws while bAni is set, and this tick
@@ -1232,7 +1232,7 @@ namespace or
 
             if(ioSysCore != null)
             {
-                curIdle = ioSysCore.getCpuIdleSimple();
+                curCpu = ioSysCore.getCpuLoad();
             }
             else
             {
@@ -1387,9 +1387,9 @@ namespace or
 			g.FillRectangle(brushIconDnUp,0,16-Convert.ToInt32(valDn*0.1),8,Convert.ToInt32(valDn*0.1));
 			g.FillRectangle(brushIconDnUp,8,16-Convert.ToInt32(valUp*0.1),8,Convert.ToInt32(valUp*0.1));
 
-			// iCurIdle * 0.2 is the CPU percent shown in the text, so iCurIdle 500 (100 %) fills
+			// iCurCpu * 0.2 is the CPU percent shown in the text, so iCurCpu 500 (100 %) fills
 			// all 16 px.
-			g.FillRectangle(brushIconCpu,0,16-(float)(iCurIdle*0.2*0.16),16,(float)(iCurIdle*0.2*0.16));
+			g.FillRectangle(brushIconCpu,0,16-(float)(iCurCpu*0.2*0.16),16,(float)(iCurCpu*0.2*0.16));
 
 			// The handle from GetHicon is released with DestroyIcon, and the 16x16 bitmap is
 			// rebuilt on every tick.
@@ -1713,7 +1713,7 @@ namespace or
 				sValUp = String.Format("{0:n} Mb/s",(double)adapter.UploadSpeedKbps/1000);
 			}
 
-			sValCpu = String.Format("{0:n} %",Math.Round((iCurIdle)*0.2,2));
+			sValCpu = String.Format("{0:n} %",Math.Round((iCurCpu)*0.2,2));
 
 
 
@@ -1815,8 +1815,8 @@ namespace or
 
 				// Column heights: CPU percent * 0.2, so 100 % gives 20 px; transfer value / 8, so
 				// 160 gives 20 px.
-				gAreaRaw.FillRectangle(brushACp,399,(float)(20-((iCurIdle*0.2)*0.2)),1,(float)((iCurIdle*0.2)*0.2));
-				gAreaRaw.FillRectangle(brushACpCap,399,(float)(20-((iCurIdle*0.2)*0.2)),1,1);
+				gAreaRaw.FillRectangle(brushACp,399,(float)(20-((iCurCpu*0.2)*0.2)),1,(float)((iCurCpu*0.2)*0.2));
+				gAreaRaw.FillRectangle(brushACpCap,399,(float)(20-((iCurCpu*0.2)*0.2)),1,1);
 
 				//area bars
 				gAreaRaw.FillRectangle(brushAUp,399,(float)(20-(valDn/8)),1,(float)valDn/8);

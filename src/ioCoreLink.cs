@@ -21,7 +21,7 @@ namespace io_systemCore
 			counter.NextValue();
 		}
 
-		public double getCpuIdleSimple()
+		public double getCpuLoad()
 		{
 			if((DateTime.Now - measuredOld).TotalMilliseconds >= interval)
 			{

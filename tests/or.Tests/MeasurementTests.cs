@@ -46,7 +46,7 @@ public class MeasurementTests
 		Thread spin = new Thread(() => { while(busy) {} });
 		spin.Start();
 		Thread.Sleep(600);
-		double load = core.getCpuIdleSimple();
+		double load = core.getCpuLoad();
 		busy = false;
 		spin.Join();
 
