@@ -6,7 +6,6 @@ using System.Drawing.Text;
 using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
-using System.Drawing;
 using io_systemCore;
 using Microsoft;
 using Microsoft.Win32;
@@ -370,7 +369,7 @@ namespace or
 
             iconProvider = new ioMenuIconProvider(Application.StartupPath + "/ui/menu/");
 
-            ioMenuItems menuItems = new ioMenuItems(contextMenu1, iconProvider.trayIcons);
+            new ioMenuItems(contextMenu1, iconProvider.trayIcons);
 
 		}
 
@@ -1084,7 +1083,7 @@ namespace or
 		/// </summary>
 		void refresh()
 		{
-			SetBitmap((Bitmap)imgForm,(byte)alpha);
+			SetBitmap((Bitmap)imgForm,alpha);
 
 
 			if(imgForm != null)
@@ -1175,39 +1174,39 @@ namespace or
 					// which avoids a division by zero, and they only ever rise here.
 					if(bLockSpeed)
 					{
-						if(autoLineSpeed < (double)down_now)
-							autoLineSpeed = (double)down_now;
+						if(autoLineSpeed < down_now)
+							autoLineSpeed = down_now;
 
-						if(autoLineSpeed < (double)up_now)
-							autoLineSpeed = (double)up_now;
+						if(autoLineSpeed < up_now)
+							autoLineSpeed = up_now;
 					}
 					else
 					{
-						if(autoLineSpeed < (double)down_now)
-							autoLineSpeed = (double)down_now;
+						if(autoLineSpeed < down_now)
+							autoLineSpeed = down_now;
 
-						if(autoUpSpeed < (double)up_now)
-							autoUpSpeed = (double)up_now;
+						if(autoUpSpeed < up_now)
+							autoUpSpeed = up_now;
 					}
 
 					// Scaled so that a smoothed rate at two thirds of the peak gives 100. With a
 					// peak of 3000 kbps and a current 2000 kbps, valDn is 100.
-					valDn = (double)(dnVal/(double)autoLineSpeed)*100*1.5;
+					valDn = (dnVal/autoLineSpeed)*100*1.5;
 
 					if(bLockSpeed)
 					{
-						valUp = (double)(upVal/(double)autoLineSpeed)*100*1.5;
+						valUp = (upVal/autoLineSpeed)*100*1.5;
 					}
 					else
 					{
-						valUp = (double)(upVal/(double)autoUpSpeed)*100*1.5;
+						valUp = (upVal/autoUpSpeed)*100*1.5;
 					}
 
 				}
 				else
 				{
-					valDn = (double)(dnVal/(double)lineSpeed)*100*1.5;
-					valUp = (double)(upVal/(double)upSpeed)*100*1.5;
+					valDn = (dnVal/lineSpeed)*100*1.5;
+					valUp = (upVal/upSpeed)*100*1.5;
 				}
 
 		
@@ -1365,8 +1364,8 @@ namespace or
 				// The elapsed time is added before dividing, so the divisor is never zero, even
 				// right after resetAvg. For example, 6000 over 3000 ms gives 2000 per second.
 				avrMesureTime += timer2.Interval;
-				valDnAvg = (double)valDnAvgCaclBase/(double)avrMesureTime*1000;
-				valUpAvg = (double)valUpAvgCaclBase/(double)avrMesureTime*1000;
+				valDnAvg = valDnAvgCaclBase/avrMesureTime*1000;
+				valUpAvg = valUpAvgCaclBase/avrMesureTime*1000;
 
 			}
 
@@ -1395,9 +1394,7 @@ namespace or
 			// rebuilt on every tick.
 			System.IntPtr h = bmp.GetHicon();
 			
-			System.Drawing.Icon i = System.Drawing.Icon.FromHandle(h);
-			
-			notifyIcon1.Icon = i;
+			notifyIcon1.Icon = System.Drawing.Icon.FromHandle(h);
 
 			DestroyIcon(h);
 
@@ -1531,7 +1528,7 @@ namespace or
 						// it is pushed. This is what makes the window shrink toward the tray or
 						// grow back out of it.
 						Image imgFull = imgForm;
-						imgForm = (Bitmap)new Bitmap(imgFull,new Size((int)minAniSize.Width,(int)minAniSizeDest.Height));
+						imgForm = new Bitmap(imgFull,new Size((int)minAniSize.Width,(int)minAniSizeDest.Height));
 						imgFull.Dispose();
 					}
 
@@ -1590,7 +1587,7 @@ namespace or
 			}
 
 			// The CPU gauge is cropped to a share of its width: a 60 px image at 50 % shows 30 px.
-			int x1 = (int)((double)imgCpuOver.Width * (cpuVal / 100));
+			int x1 = (int)(imgCpuOver.Width * (cpuVal / 100));
 
 			gPanel.DrawImage(imgCpuBkg,140,65);
 			gPanel.DrawImage(imgCpuOver,new Rectangle(140,65,x1,imgCpuOver.Height),new Rectangle(0,0,x1,imgCpuOver.Height),GraphicsUnit.Pixel);
@@ -1709,8 +1706,8 @@ namespace or
 
 			if(adapter != null)
 			{
-				sValDn = String.Format("{0:n} Mb/s",(double)adapter.DownloadSpeedKbps/1000);
-				sValUp = String.Format("{0:n} Mb/s",(double)adapter.UploadSpeedKbps/1000);
+				sValDn = String.Format("{0:n} Mb/s",adapter.DownloadSpeedKbps/1000);
+				sValUp = String.Format("{0:n} Mb/s",adapter.UploadSpeedKbps/1000);
 			}
 
 			sValCpu = String.Format("{0:n} %",Math.Round((iCurCpu)*0.2,2));
@@ -2029,7 +2026,7 @@ namespace or
 
 			Control Ctrl = (Control)sender;
 
-			if (Ctrl.Name.ToString()!=this.Name.ToString())
+			if (Ctrl.Name!=this.Name)
 			{
 				// The offset is the negated click point, so screen cursor plus offset is the new
 				// top-left. A click at (30,10) with the cursor at (530,310) gives (500,300).
@@ -2220,12 +2217,7 @@ namespace or
 			IntPtr hBitmap = IntPtr.Zero;
 			IntPtr hOldBitmap = IntPtr.Zero;
         
-			int h = imgForm.Height;
-
-
-			Point toploc;
-
-			toploc = new Point(this.Location.X,this.Location.Y);
+			Point toploc = this.Location;
 
 			// While the minimize animation runs, the window position comes from the float position
 			// that calcPanelYPos eases each frame, not from Location.
@@ -2237,7 +2229,7 @@ namespace or
 				hBitmap = bitmap.GetHbitmap(Color.FromArgb(0));
 				hOldBitmap = Win32.SelectObject(memDc, hBitmap);
 
-				Win32.Size size = new Win32.Size(imgForm.Width, h);
+				Win32.Size size = new Win32.Size(imgForm.Width, imgForm.Height);
 				Win32.Point pointSource = new Win32.Point(0, 0);
 				Win32.Point topPos = new Win32.Point(toploc.X, toploc.Y);
 				Win32.BLENDFUNCTION blend = new Win32.BLENDFUNCTION();
@@ -2441,8 +2433,7 @@ namespace or
 
 		private void miAbout_Click(object sender, System.EventArgs e)
 		{
-			fAbout fabout = new fAbout();
-			fabout.Show();
+			new fAbout().Show();
 		}
 
 
