@@ -146,26 +146,18 @@ namespace or
 				// A "$" prefix carries a two-digit icon index, so "$03Open" draws icons[3] with
 				// the text "Open". The two characters must be digits and the index must be within
 				// the icon array.
-				string iconindex = text.Substring(1,2);
-				int i = Convert.ToInt32(iconindex);
-				icon = icons[i];
-				int textlength = text.Length;
-				text = text.Substring(3,textlength-3);
-				text = "" + text;
+				icon = icons[Convert.ToInt32(text.Substring(1,2))];
+				text = text.Substring(3,text.Length-3);
 			}
 			if (text.StartsWith(">"))
 			{
 				bGroup=true;
-				int textlength = text.Length;
-				text = text.Substring(1,textlength-1);
-				text = "" + text;
+				text = text.Substring(1,text.Length-1);
 			}
 			if (text.StartsWith("<"))
 			{
 				bHeader=true;
-				int textlength = text.Length;
-				text = text.Substring(1,textlength-1);
-				text = "" + text;
+				text = text.Substring(1,text.Length-1);
 			}
 			// A trailing parenthesis holds the shortcut hint. "Save (Ctrl+S)" gives the shortcut
 			// "Ctrl+S" and the text "Save ". The code takes the closing parenthesis to be the last
@@ -193,12 +185,12 @@ namespace or
 				{
 					// The 11x11 close button sits against the right edge, at the top of the
 					// drawing surface.
-					e.Graphics.DrawImage(FormMain.iconProvider.imgCloseOver,e.Bounds.Width-11,0-0,11,11);
+					e.Graphics.DrawImage(FormMain.iconProvider.imgCloseOver,e.Bounds.Width-11,0,11,11);
 					return;
 				}
 				else
 				{
-					e.Graphics.DrawImage(FormMain.iconProvider.imgClose,e.Bounds.Width-11,0-0,11,11);
+					e.Graphics.DrawImage(FormMain.iconProvider.imgClose,e.Bounds.Width-11,0,11,11);
 					return;
 				}
 			}
